@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MainMenuLoader : MonoBehaviour {
+	
+	void Start () {
+		GameObject.Instantiate(GameObject.Find("PrefabsList").GetComponent<PrefabsList>().getGui("GuiMainMenu"));
+	}
+	
+	void Update () {
+	
+	}
+}

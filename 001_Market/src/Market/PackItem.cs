@@ -1,0 +1,15 @@
+using System;
+
+namespace Market
+{
+	[Serializable]
+	public class PackItem
+	{
+		public string item;
+		public float quantity;
+		
+		public PackItem()
+		{
+		}
+	}
+}
