@@ -137,6 +137,7 @@ public class GuiContinue : MonoBehaviour, IBXListener
 
     private void setGameOver()
     {
+        forceGameOver();
     }
 
     private void forceGameOver()
