@@ -52,6 +52,7 @@ public class GuiHud : MonoBehaviour
         _axis.x = 0;
         _axis.y = 0;
         leerTouch();
+        leerAcelerometro();
         _skater.setAxis(_axis);
     }
 
