@@ -86,6 +86,7 @@ public class GuiOptions : MonoBehaviour, IBXListener {
 						back();
 					}
 					if(go == btn_menu){
+						goMenu();
 						UnityEngine.SceneManagement.SceneManager.LoadScene("SceneMainMenu");
 					}
 					if(go == btn_inputButtons){
