@@ -10,8 +10,10 @@ public class LeaderBoard : MonoBehaviour {
 	}
 
 	public void reportScore(float pScore){
+		Social.ReportScore((long)pScore, Common.IDLeaderBoardScore, success => {});
 	}
 
 	public void showLeaderBoardScore(){
+		Social.ShowLeaderboardUI();
 	}
 }
