@@ -2,7 +2,8 @@ using UnityEngine;
 using SimpleJSON;
  
 /// <summary>
-/// A singleton kept across scenes; the notification API here is stubbed and schedules nothing.
+/// A singleton kept across scenes; it forwards the notification calls to the Java wrapper class,
+/// which schedules them with the phone.
 /// </summary>
 public class NotificationsAdapter : MonoBehaviour
 {
@@ -78,6 +79,10 @@ public class NotificationsAdapter : MonoBehaviour
 	
 	public void setNotificationsServicesActive (bool active)
 	{
+		using (AndroidJavaClass jc = new AndroidJavaClass(notificationsClassWrapperJNI))
+		{
+			jc.CallStatic("setNotificationsServicesActive", active);
+		}
 	}
 	
     public void addNotification( string nameID, string title, string message, string tickerText, bool exactTime, long timeToShow, int priority, int repeats, long repeatTime, string iconName, string soundName, long[] vibrationPattern, int color )
@@ -90,10 +95,18 @@ public class NotificationsAdapter : MonoBehaviour
 	
     public void updateNotification( string nameID, string title, string message, string tickerText, bool exactTime, long timeToShow, int priority, int repeats, long repeatTime, string iconName, string soundName, long[] vibrationPattern, int color )
     {
+		using (AndroidJavaClass jc = new AndroidJavaClass(notificationsClassWrapperJNI))
+		{
+			jc.CallStatic("updateNotification", nameID, title, message, tickerText, exactTime, timeToShow, priority, repeats, repeatTime, iconName, soundName, vibrationPattern, color);
+		}
     }
 	
     public void removeNotification( string nameID )
     {
+		using (AndroidJavaClass jc = new AndroidJavaClass(notificationsClassWrapperJNI))
+		{
+			jc.CallStatic("removeNotification", nameID);
+		}
 	}
 	
 	public string getNotificationNameArgument()
