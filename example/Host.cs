@@ -78,12 +78,14 @@ public static class Host
 				Touch(at, TouchPhase.Began);
 				for (int i = words[0] == "hold" ? (int)Math.Round(Number(2) / PlayerLoop.frameTime) : 0; i > 0; i--) Touch(at, TouchPhase.Stationary);
 				Touch(at, TouchPhase.Ended);
+				PlayerLoop.Frame();
 				break;
 			case "swipe":
 				Vector2 end = new Vector2(Center.x, Center.y + (words[1] == "up" ? 100 : -100));
 				Touch(Center, TouchPhase.Began);
 				Touch(end, TouchPhase.Moved);
 				Touch(end, TouchPhase.Ended);
+				PlayerLoop.Frame();
 				break;
 			case "tilt":
 				Input.acceleration = new Vector3(Number(1), 0, 0);
@@ -105,7 +107,6 @@ public static class Host
 
 	static void Touch(Vector2 position, TouchPhase phase)
 	{
-		if (Application.hasQuit) return;
 		Input.touches = new[] { new Touch { position = position, phase = phase } };
 		PlayerLoop.Frame();
 	}

@@ -14,8 +14,10 @@ namespace UnityEngine
 	{
 		public static float frameTime = 1f / 30f;
 
+		/// <summary>Does nothing once the app has quit.</summary>
 		public static void Frame()
 		{
+			if (Application.hasQuit) return;
 			Time.Advance();
 			List<MonoBehaviour> behaviours = World.Running().ToList();
 			foreach (MonoBehaviour b in behaviours.Where(b => !b._started))
@@ -37,7 +39,7 @@ namespace UnityEngine
 
 		public static void Run(float seconds)
 		{
-			for (int i = (int)Math.Round(seconds / frameTime); i > 0 && !Application.hasQuit; i--) Frame();
+			for (int i = (int)Math.Round(seconds / frameTime); i > 0; i--) Frame();
 		}
 
 		/// <summary>Forgets every object, timer and setting, as a restart of the app would.</summary>
