@@ -75,13 +75,14 @@ namespace UnityEngine
 				body.transform.position += v * dt;
 			}
 
-			List<BoxCollider> all = Colliders();
+			var all = Colliders().Select(c => (box: c, body: c.attachedRigidbody, min: c.min, max: c.max)).ToList();
 			HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
-			foreach (BoxCollider a in all.Where(c => c.attachedRigidbody != null))
+			foreach (var (a, body, min, max) in all.Where(c => c.body != null))
 			{
-				foreach (BoxCollider b in all)
+				foreach (var other in all)
 				{
-					if (a == b || a.attachedRigidbody == b.attachedRigidbody || !Overlap(a, b)) continue;
+					BoxCollider b = other.box;
+					if (body == (object)other.body || !Overlap(min, max, other.min, other.max)) continue;
 					(BoxCollider, BoxCollider) pair = a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a);
 					if (!now.Add(pair) || s_contacts.Contains(pair)) continue;
 					if (a.isTrigger || b.isTrigger)
@@ -100,8 +101,8 @@ namespace UnityEngine
 			s_contacts.UnionWith(now);
 		}
 
-		static bool Overlap(BoxCollider a, BoxCollider b) =>
-			a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z;
+		static bool Overlap(Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax) =>
+			aMin.x < bMax.x && bMin.x < aMax.x && aMin.y < bMax.y && bMin.y < aMax.y && aMin.z < bMax.z && bMin.z < aMax.z;
 
 		static bool Hit(BoxCollider c, Vector3 origin, Vector3 dir, float maxDistance, out float distance)
 		{
