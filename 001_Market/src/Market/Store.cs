@@ -361,7 +361,7 @@ namespace Market
 
 			ticket.Quantity -= quantity;
 
-			if(ticket.Quantity <= 0 && IsEquipped(ticket))
+			if(ticket.Quantity <= 0 && ticket.Equipped)
 				Unequip(ticket);
 
 			return true;
