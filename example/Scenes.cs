@@ -22,7 +22,7 @@ public static class Scenes
 
 		GameObject[] guis =
 		{
-			Gui<GuiMainMenu>("GuiMainMenu"), Options(), Gui<GuiSkaterSelection>("GuiSkaterSelection"), Store(),
+			Gui<GuiMainMenu>("GuiMainMenu"), Options(), SkaterSelection(), Store(),
 			Hud(), Gui<GuiGameOver>("GuiGameOver"), Gui<GuiContinue>("GuiContinue"), HudTutorial()
 		};
 		GameObject[] streets = { Street() };
@@ -175,6 +175,14 @@ public static class Scenes
 		Wire(popup.AddComponent<RevokeConsent>());
 		popup.SetActive(false);
 		return options;
+	}
+
+	// The price and the buy button sit on the padlock: hidden with it for owned and blocked skaters.
+	static GameObject SkaterSelection()
+	{
+		GameObject selection = Gui<GuiSkaterSelection>("GuiSkaterSelection");
+		foreach (string name in new[] { "_valor", "btn_buy" }) Find(selection, name).transform.parent = Find(selection, "_candado").transform;
+		return selection;
 	}
 
 	static GameObject Store()
