@@ -159,7 +159,7 @@ public static class Scenes
 		{
 			_idle = new AudioClip(), _jumpPre = new AudioClip(), _jumpPost = new AudioClip(), _caida = new AudioClip(),
 			_coin = new AudioClip(), _powerup = new AudioClip(),
-			_coinsSource = Child(sound, "Coins").AddComponent<AudioSource>(), _skaterSource = Child(sound, "Skater").AddComponent<AudioSource>()
+			_coinsSource = Child(sound, "_coinsSource").AddComponent<AudioSource>(), _skaterSource = Child(sound, "_skaterSource").AddComponent<AudioSource>()
 		});
 		return manager;
 	}
