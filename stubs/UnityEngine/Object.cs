@@ -192,7 +192,6 @@ namespace UnityEngine
 		public Quaternion rotation { get { return _rotation; } set { _rotation = value; } }
 		public Vector3 eulerAngles { get { return _rotation.eulerAngles; } set { _rotation = Quaternion.Euler(value); } }
 
-		public int childCount => _children.Count;
 		public IEnumerator GetEnumerator() => _children.ToList().GetEnumerator();
 	}
 
