@@ -53,7 +53,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public float distance;
-		public Vector3 point;
 		public Transform transform => collider.transform;
 	}
 
@@ -129,7 +128,7 @@ namespace UnityEngine
 			Vector3 dir = direction.normalized;
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (BoxCollider c in Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
-				if (Hit(c, origin, dir, maxDistance, out float d)) hits.Add(new RaycastHit { collider = c, distance = d, point = origin + dir * d });
+				if (Hit(c, origin, dir, maxDistance, out float d)) hits.Add(new RaycastHit { collider = c, distance = d });
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 
