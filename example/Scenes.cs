@@ -254,7 +254,7 @@ public static class Scenes
 	static GameObject Cell(GameObject parent, string name)
 	{
 		GameObject gui = Root(parent);
-		int cell = World(gui).Count() - 1;
+		int cell = gui.GetComponentsInChildren<Transform>().Length - 1;
 		GameObject child = Child(parent, name);
 		child.transform.position = gui.transform.position + new Vector3(-7 + cell % 8 * 2, 4.2f - cell / 8 * 1.25f, 0);
 		return child;
@@ -364,10 +364,7 @@ public static class Scenes
 		return child;
 	}
 
-	public static GameObject Find(GameObject root, string name) => World(root).First(g => g.name == name);
-
-	static IEnumerable<GameObject> World(GameObject root) =>
-		new[] { root }.Concat(root.transform.Cast<Transform>().SelectMany(t => World(t.gameObject)));
+	static GameObject Find(GameObject root, string name) => root.GetComponentsInChildren<Transform>().First(t => t.name == name).gameObject;
 
 	static GameObject Root(GameObject g) => g.transform.parent == null ? g : Root(g.transform.parent.gameObject);
 

@@ -61,11 +61,11 @@ namespace UnityEngine
 		internal static readonly HashSet<(BoxCollider, BoxCollider)> s_contacts = new HashSet<(BoxCollider, BoxCollider)>();
 
 		static List<BoxCollider> Colliders() =>
-			World.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g._components).OfType<BoxCollider>().Where(c => c.enabled).ToList();
+			Object.FindObjectsOfType<BoxCollider>().Where(c => c.enabled).ToList();
 
 		internal static void Step(float dt)
 		{
-			foreach (Rigidbody body in World.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g._components).OfType<Rigidbody>().ToList())
+			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
 			{
 				WheelCollider wheel = body.gameObject.GetComponentsInChildren<WheelCollider>().FirstOrDefault();
 				Vector3 v = body.velocity;
