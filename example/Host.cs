@@ -12,7 +12,7 @@ public static class Host
 
 	public static void Main(string[] args)
 	{
-		string save = Setting(args, "--save") ?? Environment.GetEnvironmentVariable("SKATER_SAVE") ?? "save";
+		string save = Setting(args, "--save") ?? "save";
 		if (args.Contains("--fresh") && Directory.Exists(save)) Directory.Delete(save, true);
 		string last = null;
 		int repeats = 0;
@@ -92,6 +92,7 @@ public static class Host
 				break;
 			case "key":
 				Input.PressKey(KeyCode.Escape);
+				PlayerLoop.Frame();
 				PlayerLoop.Frame();
 				break;
 			case "wait":

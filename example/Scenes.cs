@@ -84,7 +84,7 @@ public static class Scenes
 		Store store = Make("Store").AddComponent<Store>();
 		Set(store, new
 		{
-			m_filePath = "store.json", m_key = "street-skater-1",
+			m_filePath = "store.json", m_key = "skater-store-1",
 			m_currencies = new[] { new Currency("coin", 0, "Coins") },
 			m_items = new[] { "removeads", "unlockall", "coins1", "coins2", "coins3", "coins4" }.Select(id => new Ticket(id, id, id, id, 0)).ToArray(),
 			m_skaters = new[] { 0, 500, 1000, 2000, 3000, 5000, 10000 }.Select((price, i) => Set(new TicketSkater((eSkaterType)i) { Quantity = i == 0 ? 1 : 0 }, new { m_price = price })).ToArray(),

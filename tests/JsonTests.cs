@@ -13,7 +13,7 @@ public class JsonTests
 		Play.Store.buySkater(Play.Store.FindSkaterTicket(eSkaterType.skater1));
 		string saved = File.ReadAllText(Path.Combine(Play.Save, "store.json"));
 		JSONNode node = JSON.Parse(saved);
-		Assert.Equal("street-skater-1", node["Key"].Value);
+		Assert.Equal("skater-store-1", node["Key"].Value);
 		Assert.Equal(100, node["Currencies"]["coin"]["Stock"].AsFloat);
 		JSONNode tickets = node["Tickets"];
 		Assert.Equal(15, tickets.Count);

@@ -35,7 +35,7 @@ public class SavingTests
 		Store.GiveCoins(700);
 		Store.buySkater(Store.FindSkaterTicket(eSkaterType.skater1));
 		string file = Path.Combine(Play.Save, "store.json");
-		File.WriteAllText(file, File.ReadAllText(file).Replace("\"street-skater-1\"", "\"street-skater-0\""));
+		File.WriteAllText(file, File.ReadAllText(file).Replace("\"skater-store-1\"", "\"skater-store-0\""));
 		Play.Restart();
 		Assert.Equal(0, Play.Coins);
 		Assert.False(Store.FindSkaterTicket(eSkaterType.skater1).IsBought());

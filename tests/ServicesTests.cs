@@ -14,7 +14,7 @@ public class ServicesTests
 		Play.Start();
 		Assert.True(NotificationsServiceWrapper.active);
 		var (title, message, when) = NotificationsServiceWrapper.scheduled["inactivity"];
-		Assert.Equal("Street Skater 3D", title);
+		Assert.Equal(Common.shareSubject, title);
 		Assert.Equal("Get your skate and let those wheels roll!", message);
 		Assert.InRange(when, DateTime.Now.AddDays(3).AddMinutes(-1), DateTime.Now.AddDays(3));
 		Assert.Contains(Play.Log, line => line.StartsWith("Notification inactivity scheduled for ") && line.Contains("(in 3 days)"));

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// In-game controls. Each frame they build an sAxis from vertical swipes or the on-screen direction
-/// buttons and pass it to the Skater.
+/// In-game controls. Each frame they build an sAxis from vertical swipes and the phone's tilt, or from
+/// the on-screen direction buttons, and pass it to the Skater.
 /// </summary>
 public class GuiHud : MonoBehaviour
 {

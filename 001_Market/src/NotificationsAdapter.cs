@@ -2,8 +2,8 @@ using UnityEngine;
 using SimpleJSON;
  
 /// <summary>
-/// A singleton kept across scenes; it forwards the notification calls to the Java wrapper class,
-/// which schedules them with the phone.
+/// A singleton kept across scenes; it forwards the calls Main makes (setNotificationsServicesActive,
+/// removeNotification and updateNotification) to the Java wrapper class, which schedules them with the phone.
 /// </summary>
 public class NotificationsAdapter : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's output and asset types. Nothing is drawn or heard: text,
-// colours, sounds and animation calls are only recorded; WWW reads files and loopback HTTP for real.
+// colours, sounds and animation calls are only recorded; WWW reads files and HTTP addresses for real.
 using System;
 using System.Collections.Generic;
 using System.IO;
