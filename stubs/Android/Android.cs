@@ -1,5 +1,5 @@
-// Stand-ins for the Android side of the game: the ad SDK's listener, the activity that shows ads
-// and confirms exit (com.unity3d.player.UnityPlayer.currentActivity), and the phone's
+// Stand-ins for the Android side of the game: the ad SDK's listener, the activity that stands for
+// the ads and confirms exit (com.unity3d.player.UnityPlayer.currentActivity), and the phone's
 // notification scheduler (com.bridadex.notifications.NotificationsServiceWrapper). The game
 // reaches the last two through AndroidJavaClass by their Java names.
 using System;
@@ -24,14 +24,12 @@ namespace com.unity3d.player
 		public static UnityPlayerActivity currentActivity { get; } = new UnityPlayerActivity();
 	}
 
-	/// <summary>Records each ad request and shows nothing; exit is confirmed at once.</summary>
+	/// <summary>Shows no ad; exit is confirmed at once.</summary>
 	public class UnityPlayerActivity
 	{
-		public readonly List<string> adRequests = new List<string>();
+		public void UnityAd() { }
 
-		public void UnityAd() => adRequests.Add("");
-
-		public void UnityAd(string placement) => adRequests.Add(placement);
+		public void UnityAd(string placement) { }
 
 		public void UnityExit()
 		{

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static Vector2 zero => new Vector2(0, 0);
 		public static Vector2 one => new Vector2(1, 1);
 		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
@@ -50,7 +49,6 @@ namespace UnityEngine
 		Vector3 _euler;
 		public static Quaternion identity => new Quaternion();
 		public static Quaternion Euler(Vector3 euler) => new Quaternion { _euler = euler };
-		public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
 		public Vector3 eulerAngles => new Vector3(Mathf.Repeat(_euler.x, 360), Mathf.Repeat(_euler.y, 360), Mathf.Repeat(_euler.z, 360));
 	}
 
@@ -58,7 +56,6 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 		public static Color white => new Color(1, 1, 1, 1);
 	}
 

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's output and asset types. Nothing is drawn or heard: text,
-// colours, sounds and animation calls are only recorded; WWW reads files and HTTP addresses for real.
+// Stand-in for the Unity engine's output and asset types. Nothing is drawn or heard: text, colours,
+// volumes and animation triggers are kept for the host to read, other sound and animation calls do
+// nothing; WWW reads files and HTTP addresses for real.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,26 +16,18 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
 		public Color color { get; set; } = Color.white;
-		public Material() { }
-		public Material(Material source)
-		{
-			color = source.color;
-			foreach (var pair in source._floats) _floats[pair.Key] = pair.Value;
-		}
-		public void SetFloat(string name, float value) => _floats[name] = value;
-		public float GetFloat(string name) => _floats.TryGetValue(name, out float v) ? v : 0;
+		/// <summary>Nothing reads a shader's value back, so it isn't kept.</summary>
+		public void SetFloat(string name, float value) { }
 	}
 
 	public class Renderer : Component
 	{
-		public Material sharedMaterial { get; set; }
 		[NonSerialized] Material _material;
-		/// <summary>Each renderer gets its own copy of the shared material on first use, as in Unity.</summary>
+		/// <summary>Each renderer gets its own material on first use.</summary>
 		public Material material
 		{
-			get { return _material ??= sharedMaterial == null ? new Material() : new Material(sharedMaterial); }
+			get { return _material ??= new Material(); }
 			set { _material = value; }
 		}
 	}
@@ -42,7 +35,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Color color { get; set; } = Color.white;
-		public Sprite sprite { get; set; }
 	}
 
 	public class Texture2D : Object
@@ -54,9 +46,8 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture, rect = rect };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { rect = rect };
 	}
 
 	public class AudioClip : Object { }
@@ -65,16 +56,13 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1;
-		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
-		public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
+		public void Play() { }
+		public void Stop() { }
+		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
 		List<(string prefix, float length, string message, string moved, Vector3 offset)> _clips = new List<(string, float, string, string, Vector3)>();
 		public string lastTrigger { get; private set; }
 
@@ -101,8 +89,8 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetFloat(string name, float value) => _floats[name] = value;
-		public float GetFloat(string name) => _floats.TryGetValue(name, out float v) ? v : 0;
+		/// <summary>Nothing reads a parameter back, so it isn't kept.</summary>
+		public void SetFloat(string name, float value) { }
 	}
 
 	public class AnimationState
@@ -113,13 +101,8 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		[NonSerialized] Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
-		public string playing { get; private set; }
 		public AnimationState this[string name] => _states.TryGetValue(name, out AnimationState s) ? s : _states[name] = new AnimationState();
-		public bool Play(string animation)
-		{
-			playing = animation;
-			return true;
-		}
+		public bool Play(string animation) => true;
 	}
 
 	/// <summary>Downloads at once: a file: address or an http: one, read for real.</summary>
@@ -127,7 +110,6 @@ namespace UnityEngine
 	{
 		public byte[] bytes { get; }
 		public string error { get; }
-		public bool isDone => true;
 
 		public WWW(string url)
 		{

@@ -43,11 +43,8 @@ namespace UnityEngine
 		public Vector3 centerOfMass { get; set; }
 	}
 
-	public class Collision
-	{
-		public Collider collider;
-		public GameObject gameObject => collider.gameObject;
-	}
+	/// <summary>No script reads what it collided with from it.</summary>
+	public class Collision { }
 
 	public struct RaycastHit
 	{
@@ -91,8 +88,8 @@ namespace UnityEngine
 					}
 					else
 					{
-						a.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = b });
-						b.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = a });
+						a.gameObject.SendMessage("OnCollisionEnter", new Collision());
+						b.gameObject.SendMessage("OnCollisionEnter", new Collision());
 					}
 				}
 			}

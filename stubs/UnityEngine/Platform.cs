@@ -24,12 +24,7 @@ namespace UnityEngine
 		public static string persistentDataPath { get; set; } = ".";
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static bool hasQuit { get; internal set; }
-		public static event Action quitting;
-		public static void Quit()
-		{
-			hasQuit = true;
-			quitting?.Invoke();
-		}
+		public static void Quit() => hasQuit = true;
 	}
 
 	public static class PlayerPrefs

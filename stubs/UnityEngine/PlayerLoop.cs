@@ -191,7 +191,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || !(engine || f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute)) || !(engine || f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}
 			}
@@ -225,7 +225,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -275,7 +274,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name;
-		public int buildIndex;
 	}
 
 	public static class SceneManager
@@ -289,7 +287,7 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(int sceneBuildIndex) => s_pending = sceneBuildIndex;
 		public static void LoadScene(string sceneName) => s_pending = s_scenes.FindIndex(s => s.name == sceneName);
 
-		public static Scene GetActiveScene() => s_active < 0 ? new Scene { buildIndex = -1 } : new Scene { name = s_scenes[s_active].name, buildIndex = s_active };
+		public static Scene GetActiveScene() => s_active < 0 ? new Scene() : new Scene { name = s_scenes[s_active].name };
 
 		internal static void LoadPending()
 		{
