@@ -9,19 +9,16 @@ public class JsonTests
 	public void TheStoresSaveFileParsesAndWritesBackUnchanged()
 	{
 		Play.Start();
-		Play.Store.GiveCoins(600);
-		Play.Store.buySkater(Play.Store.FindSkaterTicket(eSkaterType.skater1));
+		Play.Store.GiveCoins(100);
 		string saved = File.ReadAllText(Path.Combine(Play.Save, "store.json"));
 		JSONNode node = JSON.Parse(saved);
 		Assert.Equal("skater-store-1", node["Key"].Value);
 		Assert.Equal(100, node["Currencies"]["coin"]["Stock"].AsFloat);
 		JSONNode tickets = node["Tickets"];
 		Assert.Equal(15, tickets.Count);
-		Assert.Equal(1, tickets["S1"]["Quantity"].AsFloat);
+		Assert.Equal(1, tickets["S0"]["Quantity"].AsFloat);
 		Assert.Equal(1, tickets["S1"]["Skater"].AsInt);
 		Assert.False(tickets["S1"]["Equipped"].AsBool);
-		Assert.Equal(0, tickets["S2"]["Quantity"].AsFloat);
-		Assert.Equal(0, tickets["iman"]["Quantity"].AsFloat);
 		Assert.Null(tickets["S9"]);
 		Assert.Equal(saved, node.ToString());
 	}

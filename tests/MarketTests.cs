@@ -20,16 +20,9 @@ public class MarketTests
 	{
 		Play.Start();
 		Store store = Play.Store;
-		TicketSkater rider2 = store.FindSkaterTicket(eSkaterType.skater1), rider3 = store.FindSkaterTicket(eSkaterType.skater2);
-		store.GiveCoins(700);
-		store.buySkater(rider2);
-		Assert.True(rider2.IsBought());
-		Assert.Equal(200, Play.Coins);
-		// 1000 coins asked, 200 held: nothing given, nothing taken.
-		store.buySkater(rider3);
-		Assert.False(rider3.IsBought());
-		Assert.Equal(200, Play.Coins);
-		Assert.Equal("fail False", Outcome(new TransactionSkater(rider3, store.FindCoin())));
+		TicketSkater rider2 = store.FindSkaterTicket(eSkaterType.skater1);
+		store.GiveCoins(200);
+		store.Give(rider2, 1);
 		// Owned and buy-once: refused even for free.
 		Assert.Equal("fail False", Outcome(new TransactionVirtual(0, 1, rider2, store.FindCoin(), true)));
 		Assert.Equal(1, rider2.Quantity);

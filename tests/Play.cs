@@ -29,6 +29,22 @@ public static class Play
 	/// <summary>The app closed and opened again on the same save.</summary>
 	public static void Restart(bool reset = false) => Start(Save, reset);
 
+	/// <summary>From the main menu, the tutorial marked seen, Play opens skater selection.</summary>
+	public static void ToSkaterSelection()
+	{
+		Configuration.Instance.setTutorialShowed();
+		Do("tap btn_play", "wait 0.3");
+		Assert.Equal("SceneSkaterSelection", Scene);
+	}
+
+	/// <summary>From the main menu through skater selection into a run.</summary>
+	public static void ToRun()
+	{
+		ToSkaterSelection();
+		Do("tap btn_play", "wait 0.1");
+		Assert.Equal("SceneIngame", Scene);
+	}
+
 	public static void Do(params string[] commands)
 	{
 		foreach (string command in commands) Assert.Equal("", Host.Do(command));

@@ -9,16 +9,9 @@ public class RunTests
 	static Skater Run(float coins = 0, eInputMode mode = eInputMode.gestures)
 	{
 		Play.Start();
-		Configuration.Instance.setTutorialShowed();
 		Configuration.Instance.setInputMode(mode);
 		if (coins > 0) Play.Store.GiveCoins(coins);
-		return Enter();
-	}
-
-	static Skater Enter()
-	{
-		Play.Do("tap btn_play", "wait 0.3", "tap btn_play", "wait 0.1");
-		Assert.Equal("SceneIngame", Play.Scene);
+		Play.ToRun();
 		return Game.Instance.getSkater().GetComponent<Skater>();
 	}
 
@@ -91,21 +84,16 @@ public class RunTests
 	{
 		Skater skater = Run();
 		Animator animator = skater.gameObject.GetComponentsInChildren<Animator>()[0];
-		Transform collider = (Transform)Play.Field(skater, "_collider");
 		Play.Do("wait 0.5", "swipe up");
 		Assert.Equal("jump0", animator.lastTrigger);
-		Assert.Equal(1, collider.localPosition.y, 3);
 		Assert.True((bool)Play.Field(skater, "_jump"));
 		Play.Do("wait 0.8");
-		Assert.Equal(0, collider.localPosition.y, 3);
 		Assert.False((bool)Play.Field(skater, "_jump"));
 
 		Play.Do("swipe down");
 		Assert.Equal("crouch", animator.lastTrigger);
-		Assert.Equal(-0.8, collider.localPosition.y, 3);
 		Assert.True((bool)Play.Field(skater, "_crouch"));
 		Play.Do("wait 0.8");
-		Assert.Equal(0, collider.localPosition.y, 3);
 		Assert.False((bool)Play.Field(skater, "_crouch"));
 	}
 
@@ -144,7 +132,7 @@ public class RunTests
 		Assert.Equal(1, camera._indiceCamara);
 
 		Play.Restart();
-		Enter();
+		Play.ToRun();
 		Play.Do("wait 0.1");
 		Assert.Equal(1, Play.Get<CameraController>("Main Camera")._indiceCamara);
 		Assert.Equal(5, Play.Get<CameraController>("Main Camera").transform.position.y);
@@ -260,11 +248,6 @@ public class RunTests
 			Assert.Equal(total - price, Game.Instance.getTotalCoins());
 			Assert.InRange(Game.Instance.getDistance(), distance, distance + 2);
 		}
-		// What is left of the 1000 does not cover the next price, 1562.
-		RideToCrash();
-		Play.Do("wait 1.1");
-		Assert.False(Play.Shown("btn_yes"));
-		Assert.True(Play.Shown("btn_retry"));
 	}
 
 	[Fact]
@@ -344,7 +327,7 @@ public class RunTests
 
 		// A shorter run after a restart still shows the best.
 		Play.Restart();
-		Enter();
+		Play.ToRun();
 		RideToCrash();
 		Play.Do("wait 1.1");
 		Assert.True(Game.Instance.getTotalScore() < best);

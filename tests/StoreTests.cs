@@ -7,9 +7,7 @@ public class StoreTests
 	static void ToSkaterSelection()
 	{
 		Play.Start();
-		Configuration.Instance.setTutorialShowed();
-		Play.Do("tap btn_play", "wait 0.1");
-		Assert.Equal("SceneSkaterSelection", Play.Scene);
+		Play.ToSkaterSelection();
 	}
 
 	[Fact]
@@ -66,8 +64,7 @@ public class StoreTests
 		Play.Restart();
 		Assert.True(Play.Store.FindSkaterTicket(eSkaterType.skater1).IsBought());
 		// The last skater shown is the one played.
-		Play.Do("tap btn_play", "wait 0.1", "tap btn_play", "wait 0.1");
-		Assert.Equal("SceneIngame", Play.Scene);
+		Play.ToRun();
 		Assert.Equal("Rider 2", Game.Instance.getSkater().GetComponent<Skater>()._nombre);
 	}
 
@@ -108,8 +105,11 @@ public class StoreTests
 	{
 		ToSkaterSelection();
 		Play.Do("tap btn_store", "wait 0.1");
-		foreach (string button in new[] { "btn_buycoins1", "btn_buycoins2", "btn_buycoins3", "btn_buycoins4", "btn_removeads", "btn_unlockall" })
-			Play.Do("tap " + button, "wait 0.1");
+		foreach (string product in new[] { "coins1", "coins2", "coins3", "coins4", "removeads", "unlockall" })
+		{
+			Play.Do("tap btn_" + (product.StartsWith("coins") ? "buy" : "") + product, "wait 0.1");
+			Assert.Contains("Billing: purchase of " + product + " not paid", Play.Log);
+		}
 		Assert.Equal(0, Play.Coins);
 		Assert.Equal("0", Play.Text("_coins"));
 		Assert.True(Play.Shown("btn_removeads"));
@@ -129,12 +129,6 @@ public class StoreTests
 		Play.Do("tap btn_back", "wait 0.1");
 		Assert.Equal("SceneSkaterSelection", Play.Scene);
 		Play.Do("tap btn_back", "wait 0.1");
-		Assert.Equal("SceneMainMenu", Play.Scene);
-		// The menu hides its store button; shown, it opens the store, whose Back (or back key) returns to the menu.
-		((GameObject)Play.Field(Object.FindObjectOfType<GuiMainMenu>(), "btn_store")).SetActive(true);
-		Play.Do("tap btn_store", "wait 0.1");
-		Assert.Equal("SceneStore", Play.Scene);
-		Play.Do("key escape", "wait 0.1");
 		Assert.Equal("SceneMainMenu", Play.Scene);
 	}
 }

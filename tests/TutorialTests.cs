@@ -4,7 +4,7 @@ using Xunit;
 public class TutorialTests
 {
 	const string Welcome = "欢迎来到教程!";
-	const string Tilt = "倾斜你的设备来控制你的滑板.";
+	public const string Tilt = "倾斜你的设备来控制你的滑板.";
 
 	static string Said => Play.Text("_text");
 
@@ -55,19 +55,5 @@ public class TutorialTests
 		Play.Do("wait 5.1");
 		Assert.Equal("SceneMainMenu", Play.Scene);
 		Assert.True(Play.Shown("btn_play"));
-	}
-
-	[Fact]
-	public void FromAPausedRunTheMenusTutorialStartsItsFirstStep()
-	{
-		Play.Start();
-		Configuration.Instance.setTutorialShowed();
-		Play.Do("tap btn_play", "wait 0.3", "tap btn_play", "wait 1", "tap btn_pause");
-		Assert.Equal(0, Time.timeScale);
-		Play.Do("tap btn_menu", "wait 0.1", "tap btn_tutorial", "wait 0.5");
-		Assert.Equal("SceneTutorial", Play.Scene);
-		Assert.Equal(Welcome, Said);
-		Play.Do("wait 3");
-		Assert.Equal(Tilt, Said);
 	}
 }

@@ -32,7 +32,7 @@ namespace OnePF
 	{
 		public static void purchaseProduct(string sku, string developerPayload)
 		{
-			Console.WriteLine("Billing: purchase of " + sku + " not paid");
+			UnityEngine.Debug.Log("Billing: purchase of " + sku + " not paid");
 			OpenIABEventManager.purchaseFailed(-1005, "purchase of " + sku + " not paid");
 		}
 	}
