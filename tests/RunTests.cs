@@ -285,6 +285,7 @@ public class RunTests
 		// 100: all the run's coins, the rest from the store.
 		Assert.Equal(0, Game.Instance.getCoinsCount());
 		Assert.Equal(1000 - (100 - run), Play.Coins);
+		int spent = run + 250;
 
 		for (int i = 0; i < 300; i++) Game.Instance.addCoin();
 		RideToCrash();
@@ -295,6 +296,13 @@ public class RunTests
 		// 250, covered by the run's coins alone.
 		Assert.Equal(run - 250, Game.Instance.getCoinsCount());
 		Assert.Equal(store, Play.Coins);
+
+		// Game over: each coin collected counts once, those spent on revives too.
+		RideToCrash();
+		Play.Do("wait 1.1", "tap btn_no");
+		int collected = spent + Game.Instance.getCoinsCount();
+		Assert.Equal(collected.ToString(), Play.Text("text_coins"));
+		Assert.Equal((collected * 10 + Game.Instance.getDistance()).ToString("n0"), Play.Text("text_score"));
 	}
 
 	[Fact]

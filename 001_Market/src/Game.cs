@@ -23,6 +23,7 @@ public class Game : MonoBehaviour, IBXListener
     private float _imanMaxTime;
     [SerializeField]
     private float _imanLevelIncrement;
+    private float _imanBaseTime;
 
     [SerializeField]
     private int _multiplierLevelIncrement;
@@ -104,6 +105,7 @@ public class Game : MonoBehaviour, IBXListener
         GameObject.Find("MusicManager").GetComponent<MusicManager>().setInGameMusic();
 
         loadUpgrades();
+        _imanBaseTime = _imanMaxTime;
 
         reset();
     }
@@ -167,8 +169,8 @@ public class Game : MonoBehaviour, IBXListener
                 _multiplier = 1;
             }
 
-            // Adds to the existing value, so every fresh reset lengthens the magnet time again.
-            _imanMaxTime += _imanlevel * _imanLevelIncrement;
+            // Each upgrade level lengthens the base magnet time.
+            _imanMaxTime = _imanBaseTime + _imanlevel * _imanLevelIncrement;
             _imanTimer = 0;
 
             _coinsCount = 0;
@@ -203,8 +205,10 @@ public class Game : MonoBehaviour, IBXListener
     }
 
     public void addCoin() {
-        // Each coin is worth the current multiplier.
+        // Each coin is worth the current multiplier. The stored total keeps every coin of the
+        // run for the score, those later spent on a revive too.
         _coinsCount += _multiplier;
+        _storedCoins += _multiplier;
         _soundmanager.playCoin();
     }
 
@@ -250,7 +254,7 @@ public class Game : MonoBehaviour, IBXListener
     public int getScore()
     {
         // Score is ten per coin plus one per unit: 30 coins over 500 units gives 800.
-        return ((_coinsCount + _storedCoins)*10 + 1*_actualDistance);
+        return (_storedCoins*10 + 1*_actualDistance);
     }
 
     public int getTotalScore()
@@ -370,9 +374,6 @@ public class Game : MonoBehaviour, IBXListener
             _gameOverTimer = 1f;
             isGameRunning = false;
             Destroy(GameObject.FindGameObjectWithTag("GuiHud"));
-            // Coins collected before dying are added to the stored total so they count in the
-            // score.
-            _storedCoins += getCoinsCount();
             Debug.Log("Stored coins: " + _storedCoins);
         }
     }
@@ -444,8 +445,8 @@ public class Game : MonoBehaviour, IBXListener
 
     void OnDestroy()
     {
-        // Finding the music manager by name throws if it is missing, before the null check.
-        MusicManager _obj = GameObject.Find("MusicManager").GetComponent<MusicManager>();
+        // The music manager may already be gone at teardown; then there is nothing to switch.
+        MusicManager _obj = GameObject.Find("MusicManager")?.GetComponent<MusicManager>();
         if (_obj)
         {
             _obj.setMenuMusic();

@@ -112,8 +112,11 @@ public class GuiContinueR : MonoBehaviour, IBXListener
                     }
                     if (cubeGameObject == btn_yes)
                     {
-                        // A yes tap only disables both colliders, so neither button can be hit
-                        // again while waiting for the advert to close.
+                        // A yes tap asks for the rewarded advert and holds the countdown; both
+                        // colliders are disabled so neither button can be hit again while waiting
+                        // for the advert to close.
+                        _countdown.setPaused(true);
+                        CaldalinSDK.Instance.UnityAd("rewarded");
                         btn_yes.GetComponent<BoxCollider>().enabled = false;
                         btn_no.GetComponent<BoxCollider>().enabled = false;
                     }
