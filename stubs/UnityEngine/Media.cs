@@ -106,7 +106,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Downloads at once: a file: address or an http: one, read for real.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public byte[] bytes { get; }
 		public string error { get; }
@@ -137,6 +137,9 @@ namespace UnityEngine
 				return new Texture2D(BigEndian(16), BigEndian(20));
 			}
 		}
+
+		/// <summary>Nothing native is held here.</summary>
+		public void Dispose() { }
 
 		int BigEndian(int at) => bytes[at] << 24 | bytes[at + 1] << 16 | bytes[at + 2] << 8 | bytes[at + 3];
 	}

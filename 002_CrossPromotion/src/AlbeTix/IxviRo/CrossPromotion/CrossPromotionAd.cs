@@ -60,8 +60,10 @@ namespace AlbeTix.IxviRo.CrossPromotion
 			{
 				try
 				{
-					// The pivot is centred, at 56 pixels per unit.
-					_image = Sprite.Create(request.texture, new Rect(0f, 0f, request.texture.width, request.texture.height), Vector2.one * 0.5f, 56f);
+					// Each read of request.texture makes a new texture, so it is read once. The pivot
+					// is centred, at 56 pixels per unit.
+					Texture2D texture = request.texture;
+					_image = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.one * 0.5f, 56f);
 					if (_image != null)
 					{
 						_available = true;
@@ -72,6 +74,7 @@ namespace AlbeTix.IxviRo.CrossPromotion
 					Debug.Log("IxviRo image download error: " + e);
 				}
 			}
+			request.Dispose();
 			if (callback != null)
 			{
 				callback();
