@@ -31,9 +31,9 @@ public class CaldalinSDK : MonoBehaviour
     /// Calls the host activity's UnityAd method; a null argument calls the overload with no
     /// parameters.
     /// </summary>
-    public void UnityAd(string str)
+    public void UnityAd(string placement)
     {
-        SendMsgToAndroid("UnityAd", str);
+        SendMsgToAndroid("UnityAd", placement);
         
     }
 

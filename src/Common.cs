@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// Shared constants for leaderboard, store link, sharing text and minimum offset.
+/// </summary>
 public class Common
 {
     public const string IDLeaderBoardScore = "YOUR_LEADERBOARD_ID";
@@ -9,8 +12,5 @@ public class Common
     public const string shareSubject = "Street Skater 3D";
     public const string shareString = "Hey! I'm playing Street Skater 3D. Get your skate and let those wheels roll! ";
 
-    /// <summary>
-    /// Shared constants for leaderboard, store link, sharing text and minimum offset.
-    /// </summary>
     public const int cMinDesplazamiento = 50;
 }

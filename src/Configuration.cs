@@ -58,9 +58,9 @@ public class Configuration
         return PlayerPrefs.GetInt("Camara", 3);
     }
 
-    public void setCamara(int pType)
+    public void setCamara(int pCamara)
     {
-        PlayerPrefs.SetInt("Camara", pType);
+        PlayerPrefs.SetInt("Camara", pCamara);
     }
 
     public void setInputSelectionShowed()

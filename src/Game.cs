@@ -246,7 +246,7 @@ public class Game : MonoBehaviour, IBXListener
         return _coinsCount;
     }
 
-    public int getTotalCoints()
+    public int getStoredCoins()
     {
         return _storedCoins;
     }
@@ -270,7 +270,7 @@ public class Game : MonoBehaviour, IBXListener
     /// The revive is paid from run coins first, then the rest is taken from the store balance;
     /// otherwise the game ends.
     /// </summary>
-    public void updateCointOnRevive()
+    public void updateCoinsOnRevive()
     {
         if (_coinsCount >= _toReviveLastPrice)
         {
@@ -278,10 +278,10 @@ public class Game : MonoBehaviour, IBXListener
         }
         else
         {
-            int _dec = _toReviveLastPrice - _coinsCount;
-            if (_coinsStore >= _dec)
+            int missingCoins = _toReviveLastPrice - _coinsCount;
+            if (_coinsStore >= missingCoins)
             {
-                Market.Store.Instance.TakeCoins(_dec);
+                Market.Store.Instance.TakeCoins(missingCoins);
                 _coinsStore = (int)Market.Store.Instance.FindCoin().Stock;
                 _coinsCount = 0;
             }
@@ -322,15 +322,13 @@ public class Game : MonoBehaviour, IBXListener
     /// </summary>
     private void savePlayerData()
     {
-        float _storedCoin = getCoinsCount();
-
-        Market.Store.Instance.GiveCoins(_storedCoin);
+        Market.Store.Instance.GiveCoins(getCoinsCount());
 
         Configuration.Instance.reportScore(getTotalScore());
-        GameObject _obj = GameObject.Find("LeaderBoard");
-        if (_obj != null)
+        GameObject leaderBoard = GameObject.Find("LeaderBoard");
+        if (leaderBoard != null)
         {
-            _obj.GetComponent<LeaderBoard>().reportScore(getTotalScore());
+            leaderBoard.GetComponent<LeaderBoard>().reportScore(getTotalScore());
         }
     }
 
@@ -382,9 +380,9 @@ public class Game : MonoBehaviour, IBXListener
     {
         bool _value = false;
 
-        int _coinsCount2 = _coinsStore + _coinsCount;
+        int totalCoins = _coinsStore + _coinsCount;
 
-        if (_coinsCount2 >= getCoinsToContinue())
+        if (totalCoins >= getCoinsToContinue())
         {
             _value = true;
         }
@@ -399,8 +397,7 @@ public class Game : MonoBehaviour, IBXListener
     {
         CaldalinSDK.Instance.UnityAd(null);
         calculateContinuePrice();
-        bool _enoughCoins = isEnoughCoins();
-        if ( _enoughCoins )
+        if ( isEnoughCoins() )
         {
             Instantiate(_prefabs.getGui("GuiContinue"));
         }
@@ -446,10 +443,10 @@ public class Game : MonoBehaviour, IBXListener
     void OnDestroy()
     {
         // The music manager may already be gone at teardown; then there is nothing to switch.
-        MusicManager _obj = GameObject.Find("MusicManager")?.GetComponent<MusicManager>();
-        if (_obj)
+        MusicManager musicManager = GameObject.Find("MusicManager")?.GetComponent<MusicManager>();
+        if (musicManager)
         {
-            _obj.setMenuMusic();
+            musicManager.setMenuMusic();
         }
     }
 

@@ -118,7 +118,7 @@ public class GuiContinue : MonoBehaviour, IBXListener
     {
         // Coins are charged at tap time. Both colliders are then disabled so a second tap during
         // the 1.5 s wait cannot charge again or reach btn_no.
-        Game.Instance.updateCointOnRevive();
+        Game.Instance.updateCoinsOnRevive();
         _countdown.setPaused(true);
         // The countdown stays paused for the whole 1.5 s, so it cannot finish and end the run
         // before delayedSetIngame resumes play.

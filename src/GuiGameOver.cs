@@ -134,32 +134,31 @@ public class GuiGameOver : MonoBehaviour
     {
         // changeSound returns the new state. That value goes to the game's sound manager, but only
         // when a Game exists, and always to the music manager; the icon is then redrawn.
-        bool enabled = Configuration.Instance.changeSound();
+        bool sound = Configuration.Instance.changeSound();
         if (Game.Instance != null)
         {
-            Game.Instance.getSoundManager().setEnabled(enabled);
+            Game.Instance.getSoundManager().setEnabled(sound);
         }
         // The music manager is looked up by object name on every tap, so renaming that object
         // breaks this line.
-        GameObject.Find("MusicManager").GetComponent<MusicManager>().setEnabled(enabled);
+        GameObject.Find("MusicManager").GetComponent<MusicManager>().setEnabled(sound);
         showSound();
     }
 
     private void showSound()
     {
-        bool enabled = Configuration.Instance.getSound();
+        bool sound = Configuration.Instance.getSound();
         // The noSound overlay is visible exactly when sound is off.
-        noSound.SetActive(!enabled);
+        noSound.SetActive(!sound);
     }
 
     private void showScores()
     {
-        text_coins.text = Game.Instance.getTotalCoints().ToString();
+        text_coins.text = Game.Instance.getStoredCoins().ToString();
         text_distance.text = Game.Instance.getDistance().ToString();
-        int score = Game.Instance.getTotalScore();
         // "n0" adds group separators and drops decimals, e.g. 12345 becomes "12,345" in a culture
         // using commas.
-        text_score.text = score.ToString("n0");
+        text_score.text = Game.Instance.getTotalScore().ToString("n0");
         text_bestscore.text = Configuration.Instance.getBestScore().ToString("n0");
     }
 

@@ -128,12 +128,12 @@ public class GuiHud : MonoBehaviour
             // Screen y grows upward, and 50 px from the anchor counts as one step. E.g. anchor
             // 300, touch at 240: the difference is -60, so axis.y becomes -1 and the anchor moves
             // to 240. One long drag can fire one step per 50 px.
-            if ((position.y - _firstY) < -50)
+            if ((position.y - _firstY) < -Common.cMinDesplazamiento)
             {
                 _axis.y = -1;
                 _firstY = position.y;
             }
-            if ((position.y - _firstY) > 50)
+            if ((position.y - _firstY) > Common.cMinDesplazamiento)
             {
                 _axis.y = 1;
                 _firstY = position.y;

@@ -190,12 +190,12 @@ public class GuiHudTutorial : MonoBehaviour
 
         if (_inputMode == eInputMode.gestures)
         {
-            if ((position.y - _firstY) < -50)
+            if ((position.y - _firstY) < -Common.cMinDesplazamiento)
             {
                 _axis.y = -1;
                 _firstY = position.y;
             }
-            if ((position.y - _firstY) > 50)
+            if ((position.y - _firstY) > Common.cMinDesplazamiento)
             {
                 _axis.y = 1;
                 _firstY = position.y;

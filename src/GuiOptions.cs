@@ -125,9 +125,8 @@ public class GuiOptions : MonoBehaviour, IBXListener {
 	
 	private void back(){
 		eScene scene = Configuration.Instance.getScene();
-		// Scene value 0 is treated as the main menu. An eScene value not listed below makes Back
-		// do nothing.
-		if((int)scene == 0){
+		// An eScene value not listed below makes Back do nothing.
+		if(scene == eScene.mainmenu){
 			showGuiMainMenu();
 		}
 		if(scene == eScene.ingame){

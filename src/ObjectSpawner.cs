@@ -112,14 +112,14 @@ public class ObjectSpawner : MonoBehaviour
 		// ones, spaced evenly along the segment.
 		for (int i = 0; i < (int)(_maxObjects * porcentaje); i++)
 		{
-			GameObject stay = (GameObject)Instantiate(_prefabs.getObstacle(), new Vector3(this.transform.position.x, 0, this.transform.position.z + ((calcDistance() / _maxObjects) * i)), Quaternion.identity);
-			stay.transform.parent = _obstacles.transform;
+			GameObject obstacle = (GameObject)Instantiate(_prefabs.getObstacle(), new Vector3(this.transform.position.x, 0, this.transform.position.z + ((calcDistance() / _maxObjects) * i)), Quaternion.identity);
+			obstacle.transform.parent = _obstacles.transform;
 		}
 		
 		for (int i = (int)(_maxObjects * porcentaje); i < _maxObjects; i++)
 		{
-			GameObject stay2 = (GameObject)Instantiate(_prefabs.getObstacleHard(), new Vector3(this.transform.position.x, 0, this.transform.position.z + ((calcDistance() / _maxObjects) * i)), Quaternion.identity);
-			stay2.transform.parent = _obstacles.transform;
+			GameObject hardObstacle = (GameObject)Instantiate(_prefabs.getObstacleHard(), new Vector3(this.transform.position.x, 0, this.transform.position.z + ((calcDistance() / _maxObjects) * i)), Quaternion.identity);
+			hardObstacle.transform.parent = _obstacles.transform;
 		}	
 	}
 
@@ -133,10 +133,10 @@ public class ObjectSpawner : MonoBehaviour
 			int xposition = Random.Range(-1, 2);
 			xposition *= 2;
 			
-			GameObject stay = (GameObject)Instantiate(_prefabs.getCar(), new Vector3(xposition, 0, this.transform.position.z + ((calcDistance() / (_maxObjects * 2)) * i)), Quaternion.identity);
-			stay.transform.parent = _obstacles.transform;
+			GameObject car = (GameObject)Instantiate(_prefabs.getCar(), new Vector3(xposition, 0, this.transform.position.z + ((calcDistance() / (_maxObjects * 2)) * i)), Quaternion.identity);
+			car.transform.parent = _obstacles.transform;
 
-			stay.GetComponent<CarController>().init(velocity);
+			car.GetComponent<CarController>().init(velocity);
 		}
 	}
 

@@ -47,15 +47,15 @@ public class PowerUpsSpawner : MonoBehaviour
 
 	void spawnPowerUps()
 	{
-		int randomns = Random.Range(-1, 2);
-		randomns *= 2;
+		int xposition = Random.Range(-1, 2);
+		xposition *= 2;
 		// The power-up goes in one of three lanes, one _distance ahead of the spawner.
-		Vector3 position = new Vector3( randomns, 1, this.transform.position.z + _distance );
+		Vector3 position = new Vector3( xposition, 1, this.transform.position.z + _distance );
 		// The 10-unit ray cast forward from 7 units behind the spot finds blocking colliders on
 		// _layer; if any are hit, this slot is skipped.
-		RaycastHit[] stay = Physics.RaycastAll(position - Vector3.up * 0.65f - Vector3.forward * 7.0f, Vector3.forward, 10.0f, _layer);
+		RaycastHit[] hits = Physics.RaycastAll(position - Vector3.up * 0.65f - Vector3.forward * 7.0f, Vector3.forward, 10.0f, _layer);
 		
-		if (stay.Length == 0)
+		if (hits.Length == 0)
 		{
 			GameObject powerUp;
 			

@@ -56,18 +56,18 @@ public class PrefabsList : MonoBehaviour
 
 	public GameObject getSkater(eSkaterType pType)
 	{
-		GameObject stay = null;
+		GameObject found = null;
 
 		// When several skaters share a type, the last match wins; none gives null.
 		foreach (GameObject item in Skater) 
 		{
 			if(item.GetComponent<Skater>()._skaterType == pType)
 			{
-				stay = item;
+				found = item;
 			}
 		}
 
-		return stay;
+		return found;
 	}
 
 	public GameObject getSkaterTutorial()
@@ -129,17 +129,17 @@ public class PrefabsList : MonoBehaviour
 
 	public GameObject getGui (string pName)
 	{
-		GameObject stay = null;
+		GameObject found = null;
 
 		// The last prefab with that name is returned, or null when none matches.
 		foreach (GameObject item in Gui) 
 		{
 			if(item.name == pName)
 			{
-				stay = item;
+				found = item;
 			}
 		}
 		
-		return stay;
+		return found;
 	}
 }

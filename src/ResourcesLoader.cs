@@ -103,17 +103,17 @@ public class ResourcesLoader : MonoBehaviour, IBXListener
 	
 	void loadPrefab (string pName, bool pPersist)
 	{
-		GameObject stay = (GameObject)Instantiate(Resources.Load(pName));
+		GameObject instance = (GameObject)Instantiate(Resources.Load(pName));
 		
 		if (pPersist)
 		{
-			stay.name = pName;
+			instance.name = pName;
 			// A GameObject named Main must exist, or Find returns null and this throws.
-			stay.transform.parent = GameObject.Find("Main").transform;
+			instance.transform.parent = GameObject.Find("Main").transform;
 		}
 		else
 		{
-			Destroy(stay);
+			Destroy(instance);
 		}
 	}
 

@@ -225,13 +225,13 @@ public class Skater : MonoBehaviour
 			}
 			else
 			{
-				int sk = (int)_skaterType;
+				int skaterIndex = (int)_skaterType;
 				// Skater types above 3 share the "jump3" trigger.
-				if(sk > 3)
+				if(skaterIndex > 3)
 				{
-					sk = 3;
+					skaterIndex = 3;
 				}
-				animacion += sk;
+				animacion += skaterIndex;
 			}
 
 			playAnimation(animacion);

@@ -247,8 +247,8 @@ public class SkaterTutorial : MonoBehaviour
 			}
 			else
 			{
-				int mns = (int)_skaterType;
-				anim += mns;
+				int skaterIndex = (int)_skaterType;
+				anim += skaterIndex;
 			}
 
 			playAnimation(anim);

@@ -55,13 +55,13 @@ public class StreetSpawner : MonoBehaviour
 	{
 		// Each street is placed at the "Limit" child of the previous one, so the prefab needs a
 		// child with that exact name or the streets overlap.
-		GameObject callETMP = (GameObject)Instantiate(Game.Instance.getPrefabs().getStreet(),_lastLimit.position,Quaternion.identity) ;
+		GameObject calleTMP = (GameObject)Instantiate(Game.Instance.getPrefabs().getStreet(),_lastLimit.position,Quaternion.identity) ;
 
-		callETMP.transform.parent = _calles.transform;
+		calleTMP.transform.parent = _calles.transform;
 		
-		this.transform.position = callETMP.transform.position;
+		this.transform.position = calleTMP.transform.position;
 		
-		foreach (Transform child in callETMP.transform)
+		foreach (Transform child in calleTMP.transform)
 		{
 			if(child.name == "Limit")
 			{
@@ -70,13 +70,13 @@ public class StreetSpawner : MonoBehaviour
 		}
 
 		// borrar todas las calles que ya han pasado del prota
-		foreach (Transform childCall in _calles.transform)
+		foreach (Transform childCalle in _calles.transform)
 		{
 			// Streets more than 100 units behind the skater are destroyed, bounding how many exist
 			// at once.
-			if(childCall.position.z < _skater.position.z-100.0f)
+			if(childCalle.position.z < _skater.position.z-100.0f)
 			{
-				Destroy(childCall.gameObject);
+				Destroy(childCalle.gameObject);
 			}
 		}
 	}

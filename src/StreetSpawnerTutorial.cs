@@ -57,13 +57,13 @@ public class StreetSpawnerTutorial : MonoBehaviour
 	{
 		// Placed at the previous street's "Limit" child; a prefab without that child would stack
 		// streets in place.
-		GameObject callETMP = (GameObject)Instantiate(_prefabs.getStreet(),_lastLimit.position,Quaternion.identity) ;
+		GameObject calleTMP = (GameObject)Instantiate(_prefabs.getStreet(),_lastLimit.position,Quaternion.identity) ;
 
-		callETMP.transform.parent = _calles.transform;
+		calleTMP.transform.parent = _calles.transform;
 		
-		this.transform.position = callETMP.transform.position;
+		this.transform.position = calleTMP.transform.position;
 		
-		foreach (Transform child in callETMP.transform)
+		foreach (Transform child in calleTMP.transform)
 		{
 			if(child.name == "Limit")
 			{
@@ -72,12 +72,12 @@ public class StreetSpawnerTutorial : MonoBehaviour
 		}
 		
 		// borrar todas las calles que ya han pasado del prota
-		foreach (Transform childCall in _calles.transform)
+		foreach (Transform childCalle in _calles.transform)
 		{
 			// Removes streets more than 100 units behind the skater.
-			if(childCall.position.z < _skater.position.z-100.0f)
+			if(childCalle.position.z < _skater.position.z-100.0f)
 			{
-				Destroy(childCall.gameObject);
+				Destroy(childCalle.gameObject);
 			}
 		}
 	}

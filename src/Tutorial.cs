@@ -89,7 +89,7 @@ public class Tutorial : MonoBehaviour
 	{
 		// Each case either schedules the next state with Invoke or waits on player input; a case
 		// doing neither would stall the tutorial.
-		_state = (eTutorialState)_state + 1;
+		_state++;
 
 		switch(_state)
 		{
@@ -274,7 +274,7 @@ public class Tutorial : MonoBehaviour
 		// Placed 55 units ahead in the centre lane.
 		Vector3 pos = new Vector3(0,0,_skater.position.z + 55.0f);
 		
-		GameObject  object_TMP = (GameObject)Instantiate(objTMP,pos,Quaternion.identity); 
+		Instantiate(objTMP,pos,Quaternion.identity);
 	}
 	//-----------------------------------------------------------------------------------------
 	private void spawnPowerUps ()
@@ -298,7 +298,7 @@ public class Tutorial : MonoBehaviour
 	{
 		int posXTMP = posX * 2;
 
-		GameObject coin_TMP = _prefabs.getCoin();
+		GameObject coinPrefab = _prefabs.getCoin();
 
 		GameObject coinsTMP = new GameObject("Coins");
 		
@@ -307,11 +307,11 @@ public class Tutorial : MonoBehaviour
 		
 		for(int i = 0; i < numTMP; i++)
 		{
-			Vector3 _coinPosition = new Vector3(posXTMP,1.0f, _skater.position.z + despZ + ((float)distTMP*0.5f)/(float)numTMP * i);
-			GameObject _coin_TMP = (GameObject)Instantiate(coin_TMP,_coinPosition,Quaternion.identity);
-			_coin_TMP.GetComponent<CoinController>().init(0.25f,true,_skater);
+			Vector3 _coinPosition = new Vector3(posXTMP,1.0f, _skater.position.z + despZ + (distTMP*0.5f)/numTMP * i);
+			GameObject coin = (GameObject)Instantiate(coinPrefab,_coinPosition,Quaternion.identity);
+			coin.GetComponent<CoinController>().init(0.25f,true,_skater);
 			
-			_coin_TMP.transform.parent = coinsTMP.transform;
+			coin.transform.parent = coinsTMP.transform;
 		}
 	}
 
