@@ -1,5 +1,4 @@
 using System;
-using System;
 using OnePF;
 using Object = UnityEngine.Object;
 using UnityEngine;
